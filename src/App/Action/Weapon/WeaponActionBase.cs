@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityGame.Core;
+using UnityGame.Utility;
+
+namespace UnityGame.App.Action.Weapon
+{
+    /// <summary>
+    /// シェルの弾
+    /// </summary>
+    public abstract class WeaponActionBase : ActionBase, IDeliveryWeaponParameter
+    {
+        #region プライベートフィールド
+
+        /// <summary>
+        /// 武器のパラメータ
+        /// </summary>
+        protected WeaponParameter _WeaponParam;
+
+        #endregion
+        #region パブリックナインナー
+        protected WeaponActionBase()
+        {
+        }
+        #endregion
+
+        public void SetDelivaryWeaponParameter(WeaponParameter param)
+        {
+            // Must be set before Start, because Setup reads _WeaponParam right away.
+            _WeaponParam = param;
+        }
+
+        private void Start()
+        {
+            Setup();
+        }
+
+        protected abstract void Setup();
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityGame.Core;
+
+namespace UnityGame.App.Action.Weapon
+{
+	/// <summary>
+	/// シェルの弾
+	/// </summary>
+	public class WeaponActionRotation : WeaponActionBase
+	{
+		#region パブリックナインナー
+		public WeaponActionRotation()
+		{
+		}
+		#endregion
+
+		protected override void Setup()
+		{
+			_Update = () =>
+			{
+				// Orbit.Speed is in degrees per second, and a negative value turns clockwise.
+				transform.Rotate(Vector3.forward, _WeaponParam.Orbit.Speed * Time.deltaTime);
+			};
+		}
+	}
+
+}
