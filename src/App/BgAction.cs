@@ -1,6 +1,5 @@
 using UniRx;
 using UnityEngine;
-using UnityGame.Appline;
 using UnityGame.Core;
 
 namespace UnityGame.App

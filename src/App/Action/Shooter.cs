@@ -217,7 +217,7 @@ namespace UnityGame.App.Action
 		/// </summary>
 		private Subject<Unit> _StreamShot;
 
-		public IObservable<Unit> OnShot()
+		public System.IObservable<Unit> OnShot()
 		{
 			// The subject is created lazily, and shots fired before anyone subscribes are not
 			// sent.

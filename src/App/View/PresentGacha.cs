@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UniRx;
 using System.Collections;
 using UnityGame.Core;
+using UI = UnityGame.Core.UI;
 
 namespace UnityGame.App.View
 {

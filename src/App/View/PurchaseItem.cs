@@ -5,6 +5,7 @@ using UnityEngine.Purchasing;
 using System.Collections;
 using System.Linq;
 using UnityGame.Core;
+using UI = UnityGame.Core.UI;
 
 namespace UnityGame.App.View
 {

@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Threading;
+using com.unity3d.player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test plays the example's scene against its own backend stand-in and save folder.</summary>
+public abstract class SceneTest : IDisposable
+{
+	protected readonly BackendServer Server = new BackendServer();
+
+	protected SceneTest()
+	{
+		Environment.SetEnvironmentVariable("WEBREQUEST_BASE", Server.Url);
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "UnityGameTest", Guid.NewGuid().ToString());
+		UnityPlayer.AdClick = false;
+		UnityPlayer.PayAnswerPaid = false;
+		Scene.Build();
+	}
+
+	public void Dispose() => Server.Dispose();
+
+	protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+	/// <summary>Plays frames until done holds, for answers that come over HTTP.</summary>
+	protected static void StepUntil(Func<bool> done)
+	{
+		for (var end = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < end; Thread.Sleep(5)) StandIn.Step(1);
+		Assert.True(done());
+	}
+}
