@@ -91,8 +91,8 @@ namespace UnityEngine
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-		public static float Min(float a, float b) => Math.Min(a, b);
-		public static float Max(float a, float b) => Math.Max(a, b);
+		public static float Min(float a, float b) => a < b ? a : b;
+		public static float Max(float a, float b) => a > b ? a : b;
 		public static float Clamp01(float f) => Math.Clamp(f, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Repeat(float t, float length) => t - (float)Math.Floor(t / length) * length;
