@@ -15,7 +15,7 @@ namespace com.unity3d.player
 
 		private bool _BannerCreate, _InterstitialLoaded, _InterstitialClick;
 
-		public void loadAndShowBannerAds() { _BannerCreate = true; Debug.Log("Banner shown"); }
+		public void loadAndShowBannerAds() { _BannerCreate = true; Debug.Log("Banner created"); }
 		public void setBannerAdsVisible() => Debug.Log("Banner shown");
 		public void setBannerAdsGone() => Debug.Log("Banner hidden");
 		public bool getIsBannerCreate() => _BannerCreate;

@@ -11,9 +11,12 @@ using Xunit;
 public abstract class SceneTest : IDisposable
 {
 	protected readonly BackendServer Server = new BackendServer();
+	protected readonly StringWriter Log = new StringWriter();
+	private readonly TextWriter _Out = Console.Out;
 
 	protected SceneTest()
 	{
+		Console.SetOut(Log);
 		Environment.SetEnvironmentVariable("WEBREQUEST_BASE", Server.Url);
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "UnityGameTest", Guid.NewGuid().ToString());
 		UnityPlayer.AdClick = false;
@@ -21,7 +24,11 @@ public abstract class SceneTest : IDisposable
 		Scene.Build();
 	}
 
-	public void Dispose() => Server.Dispose();
+	public void Dispose()
+	{
+		Console.SetOut(_Out);
+		Server.Dispose();
+	}
 
 	protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
