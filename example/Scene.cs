@@ -103,7 +103,10 @@ public static class Scene
 		var arg = words.Length > 1 ? words[1].Trim() : "";
 		switch (words[0])
 		{
-			case "frames": StandIn.Step(int.Parse(arg)); break;
+			case "frames":
+				// The player loop runs in real time, so answers over HTTP can arrive between frames.
+				for (int i = int.Parse(arg); i > 0; i--, System.Threading.Thread.Sleep(16)) StandIn.Step(1);
+				break;
 			case "click": Console.WriteLine((StandIn.Click(GameObject.Find(arg).GetButton()) ? "clicked " : "not clickable: ") + arg); break;
 			case "adclick": UnityPlayer.AdClick = arg == "yes"; break;
 			case "status": GameController.Instance.SendStatus(Enum.Parse<GameStatus>(arg)); break;
