@@ -37,6 +37,17 @@ public class EnemyFireTest : SceneTest
 	}
 
 	[Fact]
+	public void BulletsOfAVolleyComeAfterTheirDelays()
+	{
+		StandIn.Set(_Shooter, "_ListAtk", new List<RadialData> { new RadialData { Count = 3, StartDelay = 0.5f, Delay = 0.5f } });
+		Scene.Run("damage 10");
+		StandIn.Step(2 + 34);
+		Assert.Single(Flying);
+		StandIn.Step(30);
+		Assert.Equal(2, Flying.Count);
+	}
+
+	[Fact]
 	public void EndlessLoopStopsWhenTheRateLeavesTheRangeOrTheEnemyDies()
 	{
 		StandIn.Set(_Shooter, "_LoopCount", 0);

@@ -28,6 +28,7 @@ public abstract class SceneTest : IDisposable
 	{
 		Console.SetOut(_Out);
 		Server.Dispose();
+		if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
 	}
 
 	protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
