@@ -54,20 +54,20 @@ public static class Scene
 
 		var ui = Make("UIManager", scene, typeof(UIManager));
 		var result = Make("Result", ui);
-		var coin = Button("PresentCoin", result, typeof(CanvasGroup), typeof(Animator));
+		var coin = MakeButton("PresentCoin", result, typeof(CanvasGroup), typeof(Animator));
 		coin.GetRectTransform().anchoredPosition = new Vector2(-300, 0);
 		Set(result.AddComponent<PresentCoin>(), "_DataGame", dataGame, "_Present", coin, "_PresentAnime", coin.GetComponent<Animator>(), "_Text", Label("PresentCoinText", coin));
-		var gacha = Button("PresentGacha", result, typeof(CanvasGroup), typeof(Animator));
+		var gacha = MakeButton("PresentGacha", result, typeof(CanvasGroup), typeof(Animator));
 		gacha.GetRectTransform().anchoredPosition = new Vector2(300, 0);
 		Set(result.AddComponent<PresentGacha>(), "_DataGame", dataGame, "_Present", gacha, "_PresentAnime", gacha.GetComponent<Animator>(), "_Text", Label("PresentGachaText", gacha, "x1"));
-		Button("ButtonRetry", result, typeof(ResultButton));
+		MakeButton("ButtonRetry", result, typeof(ResultButton));
 		Make("SideMenu", result, typeof(SideContent)).GetRectTransform().anchoredPosition = new Vector2(400, -600);
 
 		var purchase = Window<Purchase>("Purchase", ui);
-		Set(purchase, "_ButtonIntroduction", Button("ButtonIntroduction", purchase).GetButton(), "_ButtonNboSCTL", Button("ButtonNboSCTL", purchase).GetButton());
+		Set(purchase, "_ButtonIntroduction", MakeButton("ButtonIntroduction", purchase).GetButton(), "_ButtonNboSCTL", MakeButton("ButtonNboSCTL", purchase).GetButton());
 		for (int i = 0; i < dataGacha.PurchaseList.Count; i++)
 		{
-			var item = Button("PurchaseItem" + i, purchase, typeof(CanvasGroup));
+			var item = MakeButton("PurchaseItem" + i, purchase, typeof(CanvasGroup));
 			var amount = Label("TextAmount" + i, item, i == 0 ? "10 转蛋卷 (¥6.00)" : "全部强化 (¥30.00)");
 			Set(item.AddComponent<PurchaseItem>(), "_DataGacha", dataGacha, "_Index", i, "_Icon", Make("Icon" + i, item), "_TextAmount", amount);
 		}
@@ -81,7 +81,7 @@ public static class Scene
 		content.GetComponent<VerticalLayoutGroup>().spacing = 10;
 		var myRank = Label("TextMyRank", ranking);
 		myRank.color = new Color(1, 0.8f, 0);
-		var tip = Button("ButtonRankTip", ui);
+		var tip = MakeButton("ButtonRankTip", ui);
 		tip.SetActive(false);
 		Set(ranking, "_TextMyRank", myRank, "_TextMyScore", Label("TextMyScore", ranking), "_Content", content.GetRectTransform(),
 			"_PrefabItem", row, "_BtnAnim", Make("BtnAnim", ranking), "_buttonRankTip", tip.GetButton());
@@ -145,7 +145,7 @@ public static class Scene
 		return go;
 	}
 
-	private static GameObject Button(string name, object parent, params Type[] components) => Make(name, parent, components.Prepend(typeof(Button)).ToArray());
+	private static GameObject MakeButton(string name, object parent, params Type[] components) => Make(name, parent, components.Prepend(typeof(Button)).ToArray());
 
 	private static Text Label(string name, object parent, string text = "")
 	{
@@ -157,7 +157,7 @@ public static class Scene
 	private static T Window<T>(string name, GameObject parent) where T : UIBase
 	{
 		var go = Make(name, parent, typeof(CanvasGroup));
-		return Set(go.AddComponent<T>(), "_TextHeader", Label(name + "Header", go), "_ButtonClose", Button(name + "Close", go).GetButton());
+		return Set(go.AddComponent<T>(), "_TextHeader", Label(name + "Header", go), "_ButtonClose", MakeButton(name + "Close", go).GetButton());
 	}
 
 	private static T Set<T>(T target, params object[] fields)
