@@ -2,7 +2,6 @@ using System;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using com.unity3d.player;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityGame.App;
@@ -12,7 +11,6 @@ public class PresentTest : SceneTest
 {
 	private static PresentRecord Record => SaveManager.Instance.Game.PresentRecord;
 	private int ChecksEnded => Regex.Matches(Log.ToString(), "End Check").Count;
-	private static string PopupText => Find<Text>("CommonPopupText").text;
 
 	/// <summary>Waits for the game start's own check of the server time.</summary>
 	public PresentTest() => StepUntil(() => ChecksEnded == 1);
@@ -88,12 +86,11 @@ public class PresentTest : SceneTest
 	[Fact]
 	public void TappedAdGivesTheCrystalPresent()
 	{
-		var presents = 0;
-		UIManager.Instance.StreamEvent.Subscribe(e => presents += e == UIEvent.Present ? 1 : 0);
+		var presents = Count(UIEvent.Present);
 		UnityPlayer.AdClick = true;
 		TakePresent("PresentCoin");
 		Assert.Equal("获得\n结晶200", PopupText);
-		Assert.Equal(1, presents);
+		Assert.Equal(1, presents());
 		Assert.Equal("200", SaveManager.Instance.Game.Crystal.Value);
 		Assert.Equal(1, Record.PresentCoinCountDaily);
 	}

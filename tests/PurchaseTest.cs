@@ -1,7 +1,6 @@
 using System.IO;
 using System.Reflection;
 using com.unity3d.player;
-using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -13,7 +12,6 @@ using Xunit;
 
 public class PurchaseTest : SceneTest
 {
-	private static string PopupText => Find<Text>("CommonPopupText").text;
 
 	private static void Buy(int index)
 	{
@@ -73,13 +71,12 @@ public class PurchaseTest : SceneTest
 	[Fact]
 	public void PaidTicketsAreAddedAndSaved()
 	{
-		var shown = 0;
-		UIManager.Instance.StreamEvent.Subscribe(e => shown += e == UIEvent.ShowGacha ? 1 : 0);
+		var shown = Count(UIEvent.ShowGacha);
 		UnityPlayer.PayAnswerPaid = true;
 		Buy(0);
 		StandIn.Step(10);
 		Assert.Equal("获得了转蛋卷10张", PopupText);
-		Assert.Equal(1, shown);
+		Assert.Equal(1, shown());
 		Assert.True(EventSystem.current.enabled);
 		Assert.Contains("\"GachaTicket\":10", File.ReadAllText(Path.Combine(Application.persistentDataPath, "save.json")));
 	}

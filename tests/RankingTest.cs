@@ -1,5 +1,4 @@
 using System.Linq;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityGame.App;
@@ -82,8 +81,7 @@ public class RankingTest : SceneTest
 	[Fact]
 	public void RankingScreenListsTheRowsAndClosesBackToTheResult()
 	{
-		var returned = 0;
-		UIManager.Instance.StreamEvent.Subscribe(e => returned += e == UIEvent.ReturnResult ? 1 : 0);
+		var returned = Count(UIEvent.ReturnResult);
 		Post("rival", 3000);
 		SaveManager.Instance.Game.Score = 1500;
 		Scene.Run("status GameOver");
@@ -102,7 +100,7 @@ public class RankingTest : SceneTest
 		Assert.Equal(2, SaveManager.Instance.Game.Rank);
 		Assert.True(GameObject.Find("ButtonRankTip").activeSelf);
 		Scene.Run("click RankingClose");
-		Assert.Equal(1, returned);
+		Assert.Equal(1, returned());
 		Assert.Null(GameObject.Find("ButtonRankTip"));
 		Assert.Contains("Banner hidden", Log.ToString());
 	}

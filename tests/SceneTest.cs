@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Threading;
 using com.unity3d.player;
+using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
+using UnityGame.App;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,6 +35,16 @@ public abstract class SceneTest : IDisposable
 	}
 
 	protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+	protected static string PopupText => Find<Text>("CommonPopupText").text;
+
+	/// <summary>Counts the UI events of one kind sent from now on.</summary>
+	protected static Func<int> Count(UIEvent kind)
+	{
+		var count = 0;
+		UIManager.Instance.StreamEvent.Subscribe(e => count += e == kind ? 1 : 0);
+		return () => count;
+	}
 
 	/// <summary>Plays frames until done holds, for answers that come over HTTP.</summary>
 	protected static void StepUntil(Func<bool> done)
