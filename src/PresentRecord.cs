@@ -57,7 +57,7 @@ public class PresentRecord
         PresentGachaCountDaily = 0;
 
         PresentUtcDateTime = utcDateime;
-        PresentUtcDateTime = PresentUtcDateTime.Date;
+        PresentUtcDateTime = PresentUtcDateTime.AddHours(-2).Date;
         PresentUtcDateTime = PresentUtcDateTime.AddHours(2).AddDays(1);
 
         if (UnityGame.App.SaveManager.Instance != null)
@@ -98,6 +98,7 @@ public class PresentRecord
             } catch {
                 Debug.LogError("-> Check Error !");
             }
+            request.Dispose();
 
             _isRequesting = false;
 

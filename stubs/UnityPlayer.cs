@@ -1,4 +1,7 @@
-// Stand-in for the Java side (the ad SDK, the store SDK and the project's Java plug-in), reached through AndroidJavaClass by its Java class name.
+// Stand-in for the Java side (the ad SDK, the store SDK and the project's Java plug-in), reached through AndroidJavaClass by its Java class name;
+// as the native side does, it tells the game's XioamiAd by name when an interstitial closes.
+using System;
+using System.Linq;
 using UnityEngine;
 
 namespace com.unity3d.player
@@ -9,6 +12,9 @@ namespace com.unity3d.player
 
 		/// <summary>プレイヤーがインタースティシャルをタップするか</summary>
 		public static bool AdClick;
+
+		/// <summary>インタースティシャルが開いているフレーム数</summary>
+		public const int AdFrames = 10;
 
 		/// <summary>ストアが支払い済みと答えるか。テスト自身の呼び出しだけが立てる</summary>
 		public static bool PayAnswerPaid;
@@ -28,11 +34,18 @@ namespace com.unity3d.player
 			if (isShow) showInterstitialAds();
 		}
 
-		/// <summary>表示して閉じる。次の広告は読み込み済みのまま</summary>
+		/// <summary>表示し、AdFrames フレーム後に閉じてゲームの XioamiAd.OnInterstitialDismissed を呼ぶ。タップは表示中に決まる。次の広告は読み込み済みのまま</summary>
 		public void showInterstitialAds()
 		{
-			_InterstitialClick = AdClick;
-			Debug.Log("Interstitial shown" + (AdClick ? ", tapped" : ""));
+			_InterstitialClick = false;
+			Debug.Log("Interstitial shown");
+			StandIn.Later(AdFrames, () =>
+			{
+				_InterstitialClick = AdClick;
+				Debug.Log("Interstitial closed" + (AdClick ? ", tapped" : ""));
+				var ad = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("XioamiAd")).First(t => t != null);
+				ad.GetMethod("OnInterstitialDismissed").Invoke(ad.GetMethod("GetInstance").Invoke(null, null), null);
+			});
 		}
 
 		public bool getIsInterstitialLoaded() => _InterstitialLoaded;

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-	public class UnityWebRequest
+	public class UnityWebRequest : IDisposable
 	{
 		public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
@@ -59,6 +59,8 @@ namespace UnityEngine.Networking
 			StandIn.Frame += hook;
 			return operation;
 		}
+
+		public void Dispose() => _Response?.Dispose();
 
 		public string GetResponseHeader(string name) => _Response != null && _Response.Headers.TryGetValues(name, out var values) ? values.First() : null;
 	}

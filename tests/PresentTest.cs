@@ -21,7 +21,7 @@ public class PresentTest : SceneTest
 		StandIn.Step(60);
 		Scene.Run("click " + button);
 		Scene.Run("click CommonPopupClose");
-		StandIn.Step(5);
+		StandIn.Step(UnityPlayer.AdFrames + 5);
 	}
 
 	private void CheckPresent(DateTime nextReset)
@@ -51,14 +51,15 @@ public class PresentTest : SceneTest
 		var ad = XioamiAd.GetInstance();
 		var calls = 0;
 		ad.ShowInterstitialAds(() => calls++);
+		StandIn.Step(UnityPlayer.AdFrames);
 		ad.InterstitialInvoke();
 		UnityPlayer.AdClick = true;
 		ad.ShowInterstitialAds(() => calls++);
+		StandIn.Step(UnityPlayer.AdFrames);
+		Assert.True(ad.GetInterstitialDismissed());
 		ad.InterstitialInvoke();
 		ad.InterstitialInvoke();
 		Assert.Equal(1, calls);
-		ad.OnInterstitialDismissed();
-		Assert.True(ad.GetInterstitialDismissed());
 		ad.ShowInterstitialAds(null);
 		Assert.False(ad.GetInterstitialDismissed());
 	}
@@ -68,7 +69,9 @@ public class PresentTest : SceneTest
 	{
 		CheckPresent(DateTime.UtcNow.AddHours(-1));
 		Assert.Equal(0, Record.PresentCoinCountDaily);
-		Assert.Equal(DateTime.UtcNow.Date.AddDays(1).AddHours(2), Record.PresentUtcDateTime);
+		Assert.Equal(DateTime.UtcNow.AddHours(-2).Date.AddDays(1).AddHours(2), Record.PresentUtcDateTime);
+		Record.ResetPresent(new DateTime(2026, 12, 14, 1, 0, 0));
+		Assert.Equal(new DateTime(2026, 12, 14, 2, 0, 0), Record.PresentUtcDateTime);
 	}
 
 	[Fact]
@@ -125,9 +128,12 @@ public class PresentTest : SceneTest
 		TakePresent("PresentGacha");
 		Assert.Equal("获得\n转蛋卷x1", PopupText);
 		Assert.Equal(1, SaveManager.Instance.Game.GachaTicket);
+		Assert.False(Find<Button>("PresentGacha").interactable);
 		Scene.Run("ui Result");
 		Scene.Run("status Init");
+		StandIn.Step(1);
 		Assert.Equal(0, Find<CanvasGroup>("PresentCoin").alpha);
+		Assert.False(Find<Button>("PresentCoin").interactable);
 	}
 
 	[Fact]

@@ -25,7 +25,7 @@ namespace UnityGame.App.View
             Debug.Log(record.IsPresentCoinAvailable());
             Debug.Log(record.PresentCoinCountDaily);
             bool available = record.IsPresentCoinAvailable() && XioamiAd.GetInstance().GetIsInterstitialLoaded();
-            btn.interactable = available;
+            btn.interactable = available && _Present.GetComponent<CanvasGroup>().alpha > 0;
             _PresentAnime.enabled = available;
         }        
         
@@ -92,7 +92,7 @@ namespace UnityGame.App.View
 
         private IEnumerator WaitInterstitial()
         {
-            if (!XioamiAd.GetInstance().GetInterstitialDismissed())
+            while (!XioamiAd.GetInstance().GetInterstitialDismissed())
             {
                 yield return null;
             }

@@ -23,7 +23,7 @@ namespace UnityGame.App.View
         private void Update()
         {
             bool available = record.IsPresentGachaAvailable() && XioamiAd.GetInstance().GetIsInterstitialLoaded();
-            btn.interactable = available;
+            btn.interactable = available && _Present.GetComponent<CanvasGroup>().alpha > 0;
             _PresentAnime.enabled = available;
         }        
         
@@ -89,7 +89,7 @@ namespace UnityGame.App.View
         
         private IEnumerator WaitInterstitial()
         {
-            if (!XioamiAd.GetInstance().GetInterstitialDismissed())
+            while (!XioamiAd.GetInstance().GetInterstitialDismissed())
             {
                 yield return null;
             }
