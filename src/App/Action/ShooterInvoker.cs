@@ -32,9 +32,6 @@ namespace UnityGame.App.Action
 
 		#endregion
 
-		public ShooterInvoker()
-		{
-		}
 		public void StartAction()
 		{
 			// Both parent components must exist, since the update below reads them without a null

@@ -27,12 +27,6 @@ namespace UnityGame.App.Action.Shell
 
 		#endregion
 
-		#region パブリックナインナー
-		public ShellActionLaser()
-		{
-		}
-		#endregion
-
 		#region 保護フィールド
 		/// <summary>
 		/// レーザー情報

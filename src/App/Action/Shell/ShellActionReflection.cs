@@ -9,12 +9,6 @@ namespace UnityGame.App.Action.Shell
 	/// </summary>
 	public class ShellActionReflection : ShellActionBase
 	{
-		#region パブリックナインナー
-		public ShellActionReflection()
-		{
-		}
-		#endregion
-
 		private void Start()
 		{
 			// Any active bouncing shell dies on a special attack, and the subscription is released

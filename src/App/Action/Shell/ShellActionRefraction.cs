@@ -9,12 +9,6 @@ namespace UnityGame.App.Action.Shell
 	/// </summary>
 	public class ShellActionRefraction : ShellActionBase
 	{
-		#region パブリックナインナー
-		public ShellActionRefraction()
-		{
-		}
-		#endregion
-
 		/// <summary>
 		/// 行動開始
 		/// </summary>

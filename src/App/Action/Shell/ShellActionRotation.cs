@@ -18,12 +18,6 @@ namespace UnityGame.App.Action.Shell
 
 		#endregion
 
-		#region パブリックナインナー
-		public ShellActionRotation()
-		{
-		}
-		#endregion
-
 		/// <summary>
 		/// 行動開始
 		/// </summary>

@@ -8,12 +8,6 @@ namespace UnityGame.App.Action.Shell
 	/// </summary>
 	public class ShellActionStraight : ShellActionBase
 	{
-		#region パブリックナインナー
-		public ShellActionStraight()
-		{
-		}
-		#endregion
-
 		/// <summary>
 		/// 行動開始
 		/// </summary>

@@ -17,11 +17,6 @@ namespace UnityGame.App.Action.Weapon
         protected WeaponParameter _WeaponParam;
 
         #endregion
-        #region パブリックナインナー
-        protected WeaponActionBase()
-        {
-        }
-        #endregion
 
         public void SetDelivaryWeaponParameter(WeaponParameter param)
         {

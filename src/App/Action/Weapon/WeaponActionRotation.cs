@@ -8,12 +8,6 @@ namespace UnityGame.App.Action.Weapon
 	/// </summary>
 	public class WeaponActionRotation : WeaponActionBase
 	{
-		#region パブリックナインナー
-		public WeaponActionRotation()
-		{
-		}
-		#endregion
-
 		protected override void Setup()
 		{
 			_Update = () =>

@@ -9,12 +9,6 @@ namespace UnityGame.App.Action.Weapon
 	/// </summary>
 	public class WeaponActionRotationPingPong : WeaponActionBase
 	{
-		#region パブリックナインナー
-		public WeaponActionRotationPingPong()
-		{
-		}
-		#endregion
-
 		protected override void Setup()
 		{
 			float t = 0;
