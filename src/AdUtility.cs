@@ -15,8 +15,8 @@ namespace UnityGame
 		public static int ScalingWidth(int w)
 		{
 			// The reference width is 1080, e.g. on a 720-wide screen 300 becomes 200.
-			float resolute = Screen.width / 1080f;
-			return (int)(resolute * w);
+			float rate = Screen.width / 1080f;
+			return (int)(rate * w);
 		}
 
 		/// <summary>
@@ -25,8 +25,8 @@ namespace UnityGame
 		public static int ScalingHeight(int h)
 		{
 			// The reference height is 1920, and the result is truncated toward zero.
-			float resolute = Screen.height / 1920f;
-			return (int)(resolute * h);
+			float rate = Screen.height / 1920f;
+			return (int)(rate * h);
 		}
 
 		/// <summary>
@@ -52,11 +52,11 @@ namespace UnityGame
 		public static float ScalingAspect()
 		{
 			// (横/縦)
-			float probably = 1080 / 1920f;
+			float baseAspect = 1080 / 1920f;
 			float current = (float)(Screen.width) / Screen.height;
 			// The result is above 1 when the screen is wider than 9:16, e.g. 3:4 gives 0.75/0.5625
 			// ≈ 1.33.
-			return current / probably;
+			return current / baseAspect;
 		}
 
 		/// <summary>
@@ -66,10 +66,10 @@ namespace UnityGame
 		public static float ScalingAspect2()
 		{
 			// (横/縦)
-			float probably = 1080 / 1920f;
+			float baseAspect = 1080 / 1920f;
 			float current = (float)(Screen.width) / Screen.height;
 			// This is the inverse of ScalingAspect, e.g. 9:19.5 gives about 1.22.
-			return probably / current;
+			return baseAspect / current;
 		}
 
 		#region 画面サイズの違い
@@ -127,7 +127,7 @@ namespace UnityGame
 		public static bool IsVerticallyLong()
 		{
 			// True at 1:2 or narrower, e.g. 1080x2160 gives exactly 0.5.
-			return (float)(Screen.width) / (float)Screen.height <= 0.5f;
+			return (float)(Screen.width) / Screen.height <= 0.5f;
 		}
 		#endregion
 

@@ -51,12 +51,12 @@ public class PresentRecord
     /// <summary>
     /// それぞれの取得数をリセットする
     /// </summary>
-    public void ResetPresent(System.DateTime utcDateime)
+    public void ResetPresent(System.DateTime utcDateTime)
     {
         PresentCoinCountDaily = 0;
         PresentGachaCountDaily = 0;
 
-        PresentUtcDateTime = utcDateime;
+        PresentUtcDateTime = utcDateTime;
         PresentUtcDateTime = PresentUtcDateTime.AddHours(-2).Date;
         PresentUtcDateTime = PresentUtcDateTime.AddHours(2).AddDays(1);
 

@@ -114,10 +114,10 @@ namespace UnityGame.App.Action
 
 				go.transform.position = transform.position;
 
-				var delivar = go.GetComponent<IDeliveryShellEmParameter>();
-				if (delivar != null)
+				var delivery = go.GetComponent<IDeliveryShellEmParameter>();
+				if (delivery != null)
 				{
-					delivar.SetDelivaryShellParameter(param);
+					delivery.SetDelivaryShellParameter(param);
 				}
 
 				// The shell calls this back to return itself to the pool.

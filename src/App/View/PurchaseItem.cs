@@ -44,7 +44,7 @@ namespace UnityGame.App.View
 
             _TextAmount
                 .ObserveEveryValueChanged(a => a.text)
-                .Subscribe(Text =>
+                .Subscribe(_ =>
             {
                 int addSign = _TextAmount.text.LastIndexOf("(");
                 if (addSign >= 0)

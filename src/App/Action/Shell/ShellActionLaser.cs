@@ -89,42 +89,42 @@ namespace UnityGame.App.Action.Shell
 					var y = float.MaxValue;
 					// The beam grows along the renderer's up axis, so the wall to measure against
 					// is chosen from that world direction.
-					var dir = laser.Render.transform.rotation * (Vector3)new Vector2(0, 1);
+					var dir = laser.Render.transform.rotation * Vector3.up;
 
 					//X算出
 					if (dir.x >= 0)
 					{
 						// Both X planes use the same normal, and only the distance matters, so the
 						// sign of the normal does not change the result.
-						x = DistansPointToPlane(laser.Render.transform.position, Vector2.left, new Vector2(_WorldMaxPos.Value.x, 0));
+						x = DistancePointToPlane(laser.Render.transform.position, Vector2.left, new Vector2(_WorldMaxPos.Value.x, 0));
 					}
 					else
 					{
-						x = DistansPointToPlane(laser.Render.transform.position, Vector2.left, new Vector2(_WorldMinPos.Value.x, 0));
+						x = DistancePointToPlane(laser.Render.transform.position, Vector2.left, new Vector2(_WorldMinPos.Value.x, 0));
 					}
 
 					//Y算出
 					if (dir.y >= 0)
 					{
-						y = DistansPointToPlane(laser.Render.transform.position, Vector2.down, new Vector2(0, _WorldMaxPos.Value.y));
+						y = DistancePointToPlane(laser.Render.transform.position, Vector2.down, new Vector2(0, _WorldMaxPos.Value.y));
 					}
 					else
 					{
-						y = DistansPointToPlane(laser.Render.transform.position, Vector2.up, new Vector2(0, _WorldMinPos.Value.y));
+						y = DistancePointToPlane(laser.Render.transform.position, Vector2.up, new Vector2(0, _WorldMinPos.Value.y));
 					}
 
 					//近い方を採用
-					float distans = Mathf.Min(x, y);
+					float distance = Mathf.Min(x, y);
 					var size = laser.Render.size;
 					// The beam grows by Speed per second until it reaches the nearer wall, and
 					// from then on it snaps to that distance each frame.
-					if (size.y < distans)
+					if (size.y < distance)
 					{
 						size.y += _ShellParam.Data.Speed * Time.deltaTime;
 					}
 					else
 					{
-						size.y = distans;
+						size.y = distance;
 					}
 					laser.Render.size = size;
 				});
@@ -153,14 +153,14 @@ namespace UnityGame.App.Action.Shell
 		/// <param name="planeDir">平面の向き</param>
 		/// <param name="planePos">平面上の適当な位置</param>
 		/// <returns></returns>
-		private float DistansPointToPlane(Vector2 pos, Vector2 planeDir, Vector2 planePos)
+		private float DistancePointToPlane(Vector2 pos, Vector2 planeDir, Vector2 planePos)
 		{
 			Vector2 dir = _ShellParam.Direction;
 			var d = Vector2.Dot(planeDir, planePos);                                                  // 平面の原点からの最短距離
 			// Ray-plane intersection along Direction, where a direction parallel to the plane
 			// divides by zero and gives an infinite distance, which Min then ignores.
-			Vector2 inserect = pos + (d - Vector2.Dot(planeDir, pos)) / Vector2.Dot(planeDir, dir) * dir; // 平面との交点
-			return Vector2.Distance(inserect, pos);
+			Vector2 intersect = pos + (d - Vector2.Dot(planeDir, pos)) / Vector2.Dot(planeDir, dir) * dir; // 平面との交点
+			return Vector2.Distance(intersect, pos);
 		}
 
 		#endregion
