@@ -5,7 +5,7 @@ using UnityGame.Utility;
 namespace UnityGame.App.Action.Weapon
 {
     /// <summary>
-    /// シェルの弾
+    /// 武器の動き
     /// </summary>
     public abstract class WeaponActionBase : ActionBase, IDeliveryWeaponParameter
     {

@@ -4,7 +4,7 @@ using UnityGame.Core;
 namespace UnityGame.App.Action.Weapon
 {
 	/// <summary>
-	/// シェルの弾
+	/// 武器の回転
 	/// </summary>
 	public class WeaponActionRotation : WeaponActionBase
 	{

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 namespace UnityGame.App.Action.Weapon
 {
 	/// <summary>
-	/// シェルの弾
+	/// 武器の往復回転
 	/// </summary>
 	public class WeaponActionRotationPingPong : WeaponActionBase
 	{
